@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+
+using UnityEngine;
+using UnityEngine.Tilemaps;
+using WeldaVik.Utility;
+
+public class FloorBreaker : GhostEventSource
+{
+    /// <summary>
+    /// Maps each broken cell to the breaker that broke it. FloorRepairer finds the breaker through
+    /// Get.
+    /// </summary>
+    static Dictionary<Vector3Int, FloorBreaker> m_ActiveBreakers = new Dictionary<Vector3Int, FloorBreaker>();
+
+    [SerializeField]
+    private Tilemap m_CollisionTilemap;
+    
+    [SerializeField]
+    private Tile m_BrokenFloorTile;
+
+    public static FloorBreaker Get(Vector3Int pos) {
+        if(!m_ActiveBreakers.ContainsKey(pos)) {
+            return null;
+        }
+
+        return m_ActiveBreakers[pos];
+    }
+
+    public override void StartEvent() {
+        // When no floor cell is free, nothing happens: no fail timer starts and no ghost appears.
+        if(BrokenTile.GetRandom(out Vector3Int pos)) {
+            base.StartEvent();
+
+            m_CollisionTilemap.SetTile(pos, m_BrokenFloorTile);
+            // Add throws on a duplicate key. GetRandom hands out each cell only once until it is
+            // released.
+            m_ActiveBreakers.Add(pos, this);
+
+            ServiceLocator.Get<GhostSpawner>().SpawnAt(ServiceLocator.Get<Grid>().GetCellCenterWorld(pos));
+        }
+    }
+
+    public void Repair(Vector3Int pos) {
+        m_CollisionTilemap.SetTile(pos, null);
+        m_ActiveBreakers.Remove(pos);
+
+        EventManager.TriggerEvent<GhostEventSource>(EventID.GhostEventSuccess, this);
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using WeldaVik.Utility;
+
+public class FloorRepairer : GrabbableObject
+{
+    [SerializeField]
+    private SoundEffect m_RepairSfx;
+
+    /// <summary>
+    /// Dropping the repairer on a cell with an active breaker repairs it. The repairer is then
+    /// deactivated so the dispenser can hand it out again.
+    /// </summary>
+    public override void OnLeave(IGrabber grabber)
+    {
+        base.OnLeave(grabber);
+        Vector3Int pos = ServiceLocator.Get<Grid>().WorldToCell(transform.position);
+        FloorBreaker floorTile = FloorBreaker.Get(pos);
+
+        if(floorTile) {
+            m_RepairSfx?.Play(transform.position);
+            floorTile.Repair(pos);
+            gameObject.SetActive(false); // Leave to object pool
+        }
+    }
+}

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using WeldaVik.Utility;
 using UnityEngine;
 using UnityEngine.Experimental.Rendering.LWRP;
-using UnityEngine.Rendering;
 
 public class PowerGenerator : GhostEventSource, ITriggerable
 {

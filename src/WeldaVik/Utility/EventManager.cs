@@ -40,7 +40,7 @@ namespace WeldaVik.Utility
                 for(int i = 0; i < invocationList.Length; i++)
                 {
                     // The delegate already is registered
-                    if(inHandler == invocationList[i])
+                    if((System.Delegate)inHandler == invocationList[i])
                     {
                         return;
                     }
@@ -65,7 +65,7 @@ namespace WeldaVik.Utility
                 for(int i = 0; i < invocationList.Length; i++)
                 {
                     // The delegate already is registered
-                    if(inHandler == invocationList[i])
+                    if((System.Delegate)inHandler == invocationList[i])
                     {
                         return;
                     }
@@ -88,7 +88,7 @@ namespace WeldaVik.Utility
                 for(int i = 0; i < invocationList.Length; i++)
                 {
                     // The delegate already is registered
-                    if(inHandler == invocationList[i])
+                    if((System.Delegate)inHandler == invocationList[i])
                     {
                         return;
                     }

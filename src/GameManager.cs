@@ -133,6 +133,7 @@ public class GameManager : MonoBehaviour {
         // Surplus score carries over. With threshold 10 and score 13, the level rises and 3
         // remains. A success can raise at most one level.
         m_Score += source.Points;
+        source.CancelInvoke("SendFail");
         ChangeEventSourceAvailable(source, true);
 
         if(m_Score >= m_Settings.GetScoreThreshold(Level)) {

@@ -34,7 +34,7 @@ public class LightBulb : GhostEventSource, ITriggerable, IInteractable
             // Random.Range is inclusive, so a roll of exactly 0 breaks the bulb even with
             // m_BreakChance 0.
             if(Random.Range(0.0f, 1.0f) <= m_BreakChance) {
-                EventManager.TriggerEvent<LightBulb>(EventID.GhostEventStart, this);
+                EventManager.TriggerEvent<GhostEventSource>(EventID.GhostEventStart, this);
                 // Starting the event turns the light off; toggling after that would switch a
                 // broken bulb back on. At the event cap the bulb just toggles.
                 if(m_IsBroken) return;

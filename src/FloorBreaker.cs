@@ -32,9 +32,9 @@ public class FloorBreaker : GhostEventSource
             base.StartEvent();
 
             m_CollisionTilemap.SetTile(pos, m_BrokenFloorTile);
-            // Add throws on a duplicate key. GetRandom hands out each cell only once until it is
-            // released.
-            m_ActiveBreakers.Add(pos, this);
+            // A cell left broken when its scene was unloaded is registered again by the next
+            // load, so its stale entry is replaced.
+            m_ActiveBreakers[pos] = this;
 
             ServiceLocator.Get<GhostSpawner>().SpawnAt(ServiceLocator.Get<Grid>().GetCellCenterWorld(pos));
         }
@@ -43,6 +43,7 @@ public class FloorBreaker : GhostEventSource
     public void Repair(Vector3Int pos) {
         m_CollisionTilemap.SetTile(pos, null);
         m_ActiveBreakers.Remove(pos);
+        BrokenTile.Release(pos);
 
         EventManager.TriggerEvent<GhostEventSource>(EventID.GhostEventSuccess, this);
     }

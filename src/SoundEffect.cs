@@ -16,9 +16,9 @@ public class SoundEffect : ScriptableObject
 
     /// <summary>
     /// Shared across all SoundEffect assets; a source counts as free only once it has stopped
-    /// playing.
+    /// playing, and never once its scene has been unloaded.
     /// </summary>
-    static ObjectPool<AudioSource> m_SourcesPool = new ObjectPool<AudioSource>((source) => { return !source.isPlaying; }, 
+    static ObjectPool<AudioSource> m_SourcesPool = new ObjectPool<AudioSource>((source) => { return source && !source.isPlaying; }, 
                                                                                () => { return new GameObject("AudioSource", typeof(AudioSource)).GetComponent<AudioSource>(); }); 
 
     public void Play(AudioSource source)

@@ -129,7 +129,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static bool quitRequested { get; private set; }
+        public static bool quitRequested { get; set; }
         public static bool isPlaying => !quitRequested;
 
         public static void Quit() => quitRequested = true;

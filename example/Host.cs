@@ -38,25 +38,25 @@ public static class Host
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float value = 0;
         bool number = words.Length > 1 && float.TryParse(words[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out value);
-        switch (string.Join(' ', words.Take(1)) + words.Length)
+        switch ((words.FirstOrDefault(), words.Length))
         {
-            case "click2":
+            case ("click", 2):
                 if (!Click(words[1]))
                 {
                     Console.WriteLine("No button " + words[1] + " on screen.");
                 }
                 break;
-            case "axis3" when number:
+            case ("axis", 3) when number:
                 Input.SetAxis(words[1], value);
                 break;
-            case "press2":
+            case ("press", 2):
                 Input.PressButton(words[1]);
                 Engine.Step();
                 break;
-            case "wait2" when number:
+            case ("wait", 2) when number:
                 Engine.Run(value);
                 break;
-            case "show1":
+            case ("show", 1):
                 Show();
                 break;
             default:

@@ -53,23 +53,26 @@ namespace UnityEngine
     {
         internal static void Step(float deltaTime)
         {
-            FixedJoint2D[] joints = Object.FindObjectsOfType<FixedJoint2D>().Where(j => j.enabled && j.connectedBody).ToArray();
-            foreach (FixedJoint2D joint in Object.FindObjectsOfType<FixedJoint2D>().Except(joints))
+            FixedJoint2D[] joints = Object.FindObjectsOfType<FixedJoint2D>();
+            foreach (FixedJoint2D joint in joints)
             {
-                joint.m_JoinedTo = null;
-            }
-            foreach (FixedJoint2D joint in joints.Where(j => j.m_JoinedTo != j.connectedBody))
-            {
-                joint.m_JoinedTo = joint.connectedBody;
-                joint.m_Offset = joint.transform.position - joint.connectedBody.transform.position;
+                if (!joint.enabled || !joint.connectedBody)
+                {
+                    joint.m_JoinedTo = null;
+                }
+                else if (joint.m_JoinedTo != joint.connectedBody)
+                {
+                    joint.m_JoinedTo = joint.connectedBody;
+                    joint.m_Offset = joint.transform.position - joint.connectedBody.transform.position;
+                }
             }
             foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.m_Awake))
             {
                 body.transform.position += (Vector3)(body.velocity * deltaTime);
             }
-            foreach (FixedJoint2D joint in joints)
+            foreach (FixedJoint2D joint in joints.Where(j => j.m_JoinedTo != null))
             {
-                joint.transform.position = joint.connectedBody.transform.position + joint.m_Offset;
+                joint.transform.position = joint.m_JoinedTo.transform.position + joint.m_Offset;
             }
         }
 

@@ -197,7 +197,7 @@ namespace UnityEngine.SceneManagement
             }
             foreach (GameObject go in s_Objects.ToArray())
             {
-                go.m_Components.OfType<Behaviour>().ToList().ForEach(b => b.Refresh());
+                go.RefreshComponents();
             }
         }
 

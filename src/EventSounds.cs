@@ -28,6 +28,12 @@ public class EventSounds : MonoBehaviour
         EventManager.StartListening(EventID.GameOver, OnGameOver);
     }
 
+    private void OnDisable() {
+        EventManager.StopListening<GhostEventSource>(EventID.GhostEventFail, OnFail);
+        EventManager.StopListening(EventID.LevelUp, OnLevelUp);
+        EventManager.StopListening(EventID.GameOver, OnGameOver);
+    }
+
     /// <summary>
     /// The failing source is ignored, so every failure plays the same sound.
     /// </summary>

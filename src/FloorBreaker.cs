@@ -27,7 +27,8 @@ public class FloorBreaker : GhostEventSource
     }
 
     public override void StartEvent() {
-        // When no floor cell is free, nothing happens: no fail timer starts and no ghost appears.
+        // When no floor cell is free, no fail timer starts, no ghost appears and the source is
+        // handed back as available.
         if(BrokenTile.GetRandom(out Vector3Int pos)) {
             base.StartEvent();
 
@@ -37,6 +38,8 @@ public class FloorBreaker : GhostEventSource
             m_ActiveBreakers[pos] = this;
 
             ServiceLocator.Get<GhostSpawner>().SpawnAt(ServiceLocator.Get<Grid>().GetCellCenterWorld(pos));
+        } else {
+            ServiceLocator.Get<GameManager>().ChangeEventSourceAvailable(this, true);
         }
     }
 

@@ -39,7 +39,7 @@ public class FloorRepairerDispenser : MonoBehaviour, IInteractable
         if(!repairer)
         {
             // Below the cap a new one is created. At the cap the least recently used grabbable
-            // instance is taken, even if it is still active.
+            // instance is taken, even if it is still active; when all are held, none is handed out.
             if(m_Active.Count < m_MaxInstances) {
                 repairer = Instantiate(m_RepairerPrefab, TransformComponent.position, Quaternion.identity);
                 m_Active.Add(repairer);
@@ -56,6 +56,11 @@ public class FloorRepairerDispenser : MonoBehaviour, IInteractable
                     }
                 }
             }
+        }
+
+        if(!repairer)
+        {
+            return;
         }
 
         repairer.gameObject.SetActive(true);

@@ -18,7 +18,7 @@ public class GrabbableObject : MonoBehaviour, IGrabbable
 
     public virtual void OnGrab(IGrabber grabber)
     {
-        CanBeGrabbed = true;
+        CanBeGrabbed = false;
 
         m_Joint.connectedBody = grabber.RigidbodyComponent;
         m_Joint.enabled = true;

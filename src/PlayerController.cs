@@ -121,12 +121,14 @@ public class PlayerController : MonoBehaviour, IGrabber
     }
 
     /// <summary>
-    /// Objects reporting CanBeGrabbed false are ignored without sound or state change.
+    /// Objects reporting CanBeGrabbed false are ignored without sound or state change. An object
+    /// already held is left first.
     /// </summary>
     public void Grab(IGrabbable grabbable)
     {
         if(grabbable.CanBeGrabbed)
         {
+            this.m_GrabbedObj?.OnLeave(this);
             this.m_GrabbedObj = grabbable;
             this.m_GrabbedObj.OnGrab(this);
             this.m_SoundComponent.StartDragging();

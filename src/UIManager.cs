@@ -21,8 +21,8 @@ public class UIManager : MonoBehaviour
     private Button m_TryAgainButton;
 
     /// <summary>
-    /// Listeners are added on every enable and never removed here; the duplicate check in
-    /// EventManager prevents double registration.
+    /// Listeners are added on every enable and removed on disable, so a HUD destroyed with its
+    /// scene is no longer called.
     /// </summary>
     private void OnEnable()
     {
@@ -30,6 +30,14 @@ public class UIManager : MonoBehaviour
         EventManager.StartListening<int, int>(EventID.FailsChanged, this.SetFailsText);
         EventManager.StartListening(EventID.LevelUp, this.LevelUpPopup);
         EventManager.StartListening(EventID.GameOver, this.ShowGameOverPanel);
+    }
+
+    private void OnDisable()
+    {
+        EventManager.StopListening<int>(EventID.LevelChanged, this.SetLevelText);
+        EventManager.StopListening<int, int>(EventID.FailsChanged, this.SetFailsText);
+        EventManager.StopListening(EventID.LevelUp, this.LevelUpPopup);
+        EventManager.StopListening(EventID.GameOver, this.ShowGameOverPanel);
     }
 
     private void SetLevelText(int lvl)

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -158,10 +160,20 @@ public class JobTests
     [Fact]
     public void ARepairerFromTheDispenserDroppedOnTheBrokenCellRepairsIt()
     {
-        Play.Level();
+        GameManager gameManager = Play.Level();
+        gameManager.Settings.SetFields("m_MaxEvents", new[] { 1 });
         Tilemap collision = Play.Find<Tilemap>("Collision");
         Engine.Step();
-        Play.Break(Object.FindObjectOfType<FloorBreaker>());
+        FloorBreaker breaker = Object.FindObjectOfType<FloorBreaker>();
+        var free = new List<Vector3Int>();
+        while (BrokenTile.GetRandom(out Vector3Int pos))
+        {
+            free.Add(pos);
+        }
+        Play.Break(breaker);
+        Assert.True(gameManager.CanStartGhostEvent);
+        free.ForEach(BrokenTile.Release);
+        Play.Break(breaker);
         int cell = Enumerable.Range(1, 3).Single(x => collision.GetTile(new Vector3Int(x, -5, 0)) != null);
 
         Play.Walk(1, 2.8f, -2);
@@ -172,6 +184,8 @@ public class JobTests
         Play.Press("Grab_1");
         Assert.Null(collision.GetTile(new Vector3Int(cell, -5, 0)));
         Assert.False(repairer.gameObject.activeSelf);
+        Assert.Equal(free.Count, free.Count(pos => BrokenTile.GetRandom(out _)));
+        free.ForEach(BrokenTile.Release);
 
         Play.Walk(1, 0, 2.5f);
         Play.Walk(1, 5.5f - cell, 0);
@@ -179,6 +193,16 @@ public class JobTests
         Assert.Same(repairer, Object.FindObjectOfType<FloorRepairer>());
         Play.Press("Interact_1", 3);
         Assert.Equal(2, Object.FindObjectsOfType<FloorRepairer>().Length);
+
+        Play.Walk(0, 6, -1.02f);
+        var log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        Play.Press("Interact_0", 2);
+        Console.SetOut(console);
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(new[] { Play.Player(0).RigidbodyComponent, Play.Player(1).RigidbodyComponent },
+            Object.FindObjectsOfType<FixedJoint2D>().Select(joint => joint.connectedBody));
     }
 
     [Fact]
@@ -264,6 +288,7 @@ public class JobTests
         Assert.Empty(Object.FindObjectsOfType<Button>());
 
         EndGame(Object.FindObjectOfType<GameManager>());
+        Assert.True(Play.Played("game over"));
         Assert.True(Host.Click("MainMenu"));
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Assert.True(Host.Click("Quit"));

@@ -165,11 +165,16 @@ public class JobTests
         Tilemap collision = Play.Find<Tilemap>("Collision");
         Engine.Step();
         FloorBreaker breaker = Object.FindObjectOfType<FloorBreaker>();
-        var free = new List<Vector3Int>();
-        while (BrokenTile.GetRandom(out Vector3Int pos))
+        List<Vector3Int> TakeFreeCells()
         {
-            free.Add(pos);
+            var cells = new List<Vector3Int>();
+            while (BrokenTile.GetRandom(out Vector3Int pos))
+            {
+                cells.Add(pos);
+            }
+            return cells;
         }
+        List<Vector3Int> free = TakeFreeCells();
         Play.Break(breaker);
         Assert.True(gameManager.CanStartGhostEvent);
         free.ForEach(BrokenTile.Release);
@@ -184,7 +189,7 @@ public class JobTests
         Play.Press("Grab_1");
         Assert.Null(collision.GetTile(new Vector3Int(cell, -5, 0)));
         Assert.False(repairer.gameObject.activeSelf);
-        Assert.Equal(free.Count, free.Count(pos => BrokenTile.GetRandom(out _)));
+        Assert.Equal(free.Count, TakeFreeCells().Count);
         free.ForEach(BrokenTile.Release);
 
         Play.Walk(1, 0, 2.5f);

@@ -14,11 +14,11 @@ public class FloorRepairer : GrabbableObject
     {
         base.OnLeave(grabber);
         Vector3Int pos = ServiceLocator.Get<Grid>().WorldToCell(transform.position);
-        FloorBreaker floorTile = FloorBreaker.Get(pos);
+        FloorBreaker breaker = FloorBreaker.Get(pos);
 
-        if(floorTile) {
+        if(breaker) {
             m_RepairSfx?.Play(transform.position);
-            floorTile.Repair(pos);
+            breaker.Repair(pos);
             gameObject.SetActive(false); // Leave to object pool
         }
     }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class FloorRepairerDispenser : MonoBehaviour, IInteractable
 {
-    List<FloorRepairer> m_Active = new List<FloorRepairer>();
+    List<FloorRepairer> m_Instances = new List<FloorRepairer>();
 
     [SerializeField]
     int m_MaxInstances;
@@ -23,14 +23,14 @@ public class FloorRepairerDispenser : MonoBehaviour, IInteractable
         // Prefers an inactive instance and moves it to the list's end, keeping the least recently
         // used at the front. Changing the list inside foreach is tolerated only because the loop
         // breaks at once.
-        foreach(FloorRepairer activeRepairer in m_Active)
+        foreach(FloorRepairer instance in m_Instances)
         {
-            if(!activeRepairer.gameObject.activeInHierarchy)
+            if(!instance.gameObject.activeInHierarchy)
             {
-                repairer = activeRepairer;
+                repairer = instance;
 
-                m_Active.Remove(activeRepairer);
-                m_Active.Add(activeRepairer);
+                m_Instances.Remove(instance);
+                m_Instances.Add(instance);
 
                 break;
             }
@@ -40,17 +40,17 @@ public class FloorRepairerDispenser : MonoBehaviour, IInteractable
         {
             // Below the cap a new one is created. At the cap the least recently used grabbable
             // instance is taken, even if it is still active; when all are held, none is handed out.
-            if(m_Active.Count < m_MaxInstances) {
+            if(m_Instances.Count < m_MaxInstances) {
                 repairer = Instantiate(m_RepairerPrefab, TransformComponent.position, Quaternion.identity);
-                m_Active.Add(repairer);
+                m_Instances.Add(repairer);
             }
             else {
-                foreach(FloorRepairer activeRepairer in m_Active) {
-                    if(activeRepairer.CanBeGrabbed) {
-                        repairer = activeRepairer;
+                foreach(FloorRepairer instance in m_Instances) {
+                    if(instance.CanBeGrabbed) {
+                        repairer = instance;
 
-                        m_Active.Remove(activeRepairer);
-                        m_Active.Add(activeRepairer);
+                        m_Instances.Remove(instance);
+                        m_Instances.Add(instance);
 
                         break;
                     }

@@ -74,7 +74,7 @@ public class InputHandler : MonoBehaviour
     }
 
     private IEnumerator StickRotationSampling(int playerIndex, Callback completionHandler) {
-        float startAngle = 0f, currentAngle, degreesMoved = 0f, lastAngleRad = 0f;
+        float startAngle = 0f, currentAngle, radiansMoved = 0f, lastAngleRad = 0f;
         int currentThreshold = 0;
         const float step = (Mathf.PI * 2) / STICK_ROTATION_STEPS;
 
@@ -98,16 +98,16 @@ public class InputHandler : MonoBehaviour
             if(Input.GetAxis(Controls.ROTATION_X[playerIndex]) == 1 || Input.GetAxis(Controls.ROTATION_X[playerIndex]) == -1 ||
                 Input.GetAxis(Controls.ROTATION_Y[playerIndex]) == 1 || Input.GetAxis(Controls.ROTATION_Y[playerIndex]) == -1) {
                 StdAtan(Input.GetAxis(Controls.ROTATION_Y[playerIndex]), Input.GetAxis(Controls.ROTATION_X[playerIndex]), out currentAngle);
-                // Holds radians: the counterclockwise offset from the start, in (0, 2π]. Start 0.5
-                // with current 0.2 gives 2π − 0.3 ≈ 5.98.
-                degreesMoved = Mathf.Max(0.0f, Mathf.Abs(startAngle - (currentAngle <= startAngle ? currentAngle + Mathf.PI * 2 : currentAngle)));
+                // The counterclockwise offset from the start, in (0, 2π]. Start 0.5 with current 0.2
+                // gives 2π − 0.3 ≈ 5.98.
+                radiansMoved = Mathf.Max(0.0f, Mathf.Abs(startAngle - (currentAngle <= startAngle ? currentAngle + Mathf.PI * 2 : currentAngle)));
 
                 // Advances one band at a time, and only when the offset lands in the next band.
                 // Skipping a band stalls progress, so the turn must be made in order.
-                if(!IsClockwise(lastAngleRad, degreesMoved) && (currentThreshold) * step < degreesMoved && degreesMoved < (currentThreshold + 1) * step) currentThreshold++;
+                if(!IsClockwise(lastAngleRad, radiansMoved) && (currentThreshold) * step < radiansMoved && radiansMoved < (currentThreshold + 1) * step) currentThreshold++;
 
-                Debug.Log($"Valid: {!IsClockwise(lastAngleRad, degreesMoved)} | Current is: {currentThreshold} | Rotation is: {degreesMoved * Mathf.Rad2Deg}");
-                lastAngleRad = degreesMoved;
+                Debug.Log($"Valid: {!IsClockwise(lastAngleRad, radiansMoved)} | Current is: {currentThreshold} | Rotation is: {radiansMoved * Mathf.Rad2Deg}");
+                lastAngleRad = radiansMoved;
             }
 
             yield return null;

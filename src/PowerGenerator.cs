@@ -52,7 +52,7 @@ public class PowerGenerator : GhostEventSource, ITriggerable
     }
 
     /// <summary>
-    /// Process activation from an InputSwitch
+    /// Process activation from a Switch
     /// </summary>
     public void Trigger(byte switchId)
     {

@@ -40,14 +40,14 @@ public class Toilet : GhostEventSource, IInteractable
         actor.Sleep();
 
         // Repair runs before WakeUp, so state resets before the player can act again.
-        Callback endLambda = new Callback(Repair);
-        endLambda += new Callback(actor.WakeUp);
+        Callback handler = new Callback(Repair);
+        handler += new Callback(actor.WakeUp);
         actor.ButtonMashSprite.SetActive(true);
 
         this.m_AudioSource?.Play();
         // The callback fires when the required hit count is reached; hits decay after the given
         // delay.
-        ServiceLocator.Get<InputHandler>().RequireButtonMash(actor.Index, this.m_RequiredButtonHits, this.m_ButtonHitDepleteDelay, endLambda);
+        ServiceLocator.Get<InputHandler>().RequireButtonMash(actor.Index, this.m_RequiredButtonHits, this.m_ButtonHitDepleteDelay, handler);
     }
 
     public override void StartEvent()

@@ -46,7 +46,7 @@ public class CameraController : MonoBehaviour
 
     private void SetTargets(PlayerController[] inPlayers) {
         // Exactly two players are read, so the array must hold at least two.
-        for(int i = 0; i < 2; i++) {
+        for(int i = 0; i < m_Targets.Length; i++) {
             m_Targets[i] = inPlayers[i].TransformComponent;
         }
     }

@@ -8,7 +8,7 @@ using UnityEngine.Tilemaps;
 /// taken, and Release moves it back.
 /// </summary>
 [CreateAssetMenu(menuName = "Broken Tile")]
-public class BrokenTile : global::UnityEngine.Tilemaps.Tile {
+public class BrokenTile : Tile {
     /// <summary>
     /// These static lists are shared by every tilemap, and nothing here ever clears them.
     /// </summary>

@@ -41,17 +41,17 @@ public class GameSettings : ScriptableObject
         if(level - 1 < m_MaxEvents.Length) return m_MaxEvents[level - 1];
         // Example: length 3, last entry 4, factor 1.5. Level 4 gives 4 + Floor(1.5 * 2) = 7, and
         // level 5 gives 4 + Floor(4.5) = 8. The first extrapolated level already adds factor × 2.
-        return m_MaxEvents[m_MaxEvents.Length - 1] + Mathf.FloorToInt(m_MaxEventsFactor * ((level - m_MaxEvents.Length + 1)));
+        return m_MaxEvents[m_MaxEvents.Length - 1] + Mathf.FloorToInt(m_MaxEventsFactor * (level - m_MaxEvents.Length + 1));
     }
 
     public int GetFailThreshold(int level) {
         if(level - 1 < m_FailThreshold.Length) return m_FailThreshold[level - 1];
-        return m_FailThreshold[m_FailThreshold.Length - 1] + Mathf.FloorToInt(m_FailThresholdFactor * ((level - m_FailThreshold.Length + 1)));
+        return m_FailThreshold[m_FailThreshold.Length - 1] + Mathf.FloorToInt(m_FailThresholdFactor * (level - m_FailThreshold.Length + 1));
     }
 
     public int GetScoreThreshold(int level) {
         if(level - 1 < m_ScoreThreshold.Length) return m_ScoreThreshold[level - 1];
-        return m_ScoreThreshold[m_ScoreThreshold.Length - 1] + Mathf.FloorToInt(m_ScoreThresholdFactor * ((level - m_ScoreThreshold.Length + 1)));
+        return m_ScoreThreshold[m_ScoreThreshold.Length - 1] + Mathf.FloorToInt(m_ScoreThresholdFactor * (level - m_ScoreThreshold.Length + 1));
     }
 
     /// <summary>

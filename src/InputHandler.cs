@@ -104,7 +104,7 @@ public class InputHandler : MonoBehaviour
 
                 // Advances one band at a time, and only when the offset lands in the next band.
                 // Skipping a band stalls progress, so the turn must be made in order.
-                if(!IsClockwise(lastAngleRad, radiansMoved) && (currentThreshold) * step < radiansMoved && radiansMoved < (currentThreshold + 1) * step) currentThreshold++;
+                if(!IsClockwise(lastAngleRad, radiansMoved) && currentThreshold * step < radiansMoved && radiansMoved < (currentThreshold + 1) * step) currentThreshold++;
 
                 Debug.Log($"Valid: {!IsClockwise(lastAngleRad, radiansMoved)} | Current is: {currentThreshold} | Rotation is: {radiansMoved * Mathf.Rad2Deg}");
                 lastAngleRad = radiansMoved;

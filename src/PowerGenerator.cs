@@ -98,7 +98,7 @@ public class PowerGenerator : GhostEventSource, ITriggerable
     {
         // Draws the remaining values at random without replacement, so the result is a reordering
         // of the same values, e.g. [0,1,2,3] to [2,0,3,1].
-        List<byte> unusedIndex = new List<byte>(m_Sequence.ToArray());
+        List<byte> unusedIndex = new List<byte>(m_Sequence);
         m_Sequence.Clear();
         while (unusedIndex.Count > 0)
         {

@@ -40,8 +40,8 @@ public class Toilet : GhostEventSource, IInteractable
         actor.Sleep();
 
         // Repair runs before WakeUp, so state resets before the player can act again.
-        Callback handler = new Callback(Repair);
-        handler += new Callback(actor.WakeUp);
+        Callback handler = Repair;
+        handler += actor.WakeUp;
         actor.ButtonMashSprite.SetActive(true);
 
         this.m_AudioSource?.Play();
